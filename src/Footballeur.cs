@@ -407,11 +407,9 @@ public class Footballeur : MonoBehaviour
         script.numJoystick = numJoystick;
         script.isIA = isIA;
         script.advIsIA = advIsIA;
-        // Sets the side on the outgoing instance, not on the new script. The new instance's
-        // playerSide keeps the prefab value.
-        playerSide = (numJoystick == "2") ? "Right" : "Left";
+        script.playerSide = (numJoystick == "2") ? "Right" : "Left";
 
-        script.netOfPlayer = GameObject.Find("But").transform.Find(playerSide).Find("BackGoal").gameObject;
+        script.netOfPlayer = GameObject.Find("But").transform.Find(script.playerSide).Find("BackGoal").gameObject;
         if (Menu.gameplay == 0)
         {
             prefab.transform.Find("GroundGravityFall").GetComponent<Rigidbody2D>().gravityScale = Menu.rotationSpeed.gravityScale;
