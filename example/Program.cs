@@ -96,7 +96,7 @@ public static class Program
             string path = g.name;
             for (Transform t = g.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
             if (g.GetComponent<Canvas>() != null) lines[path + " canvas"] = "shown";
-            if (g.GetComponent<Text>() is Text text) lines[path + " text"] = $"\"{text.text}\"{Colour(text.color)}";
+            if (g.GetComponent<Text>() is Text text) lines[path + " text"] = $"\"{text.text.Replace("\n", "\\n")}\"{Colour(text.color)}";
             if (g.GetComponent<TextMesh>() is TextMesh mesh) lines[path + " text"] = $"\"{mesh.text}\"";
             if (g.GetComponent<RawImage>() is RawImage raw) lines[path + " texture"] = raw.texture?.name ?? "none";
             if (g.GetComponent<Image>() is Image image)
@@ -105,7 +105,7 @@ public static class Program
                 lines[path + " image"] = (image.fillCenter ? "filled" : "hollow") + Colour(image.color)
                     + (b == null ? "" : Colour(b.colors.normalColor, " button") + (b.interactable ? "" : " not interactable"));
             }
-            if (g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite && sprite.enabled) lines[path + " sprite"] = $"scale x {g.transform.localScale.x:0.00}";
+            if (g.GetComponent<SpriteRenderer>() is SpriteRenderer sprite && sprite.enabled) lines[path + " sprite"] = $"at {V(g.transform.position)} scale x {g.transform.localScale.x:0.00} rotation {g.transform.rotation.eulerAngles.z:0.00}";
             if (g.GetComponent<Rigidbody2D>() is Rigidbody2D body)
                 lines[path + " body"] = $"at {V(body.position)} moving {V(body.velocity)} rotation {body.rotation:0.00} gravity scale {body.gravityScale:0.##}";
             if (g.GetComponent<AudioSource>() is AudioSource audio)

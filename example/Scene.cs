@@ -128,9 +128,9 @@ public static class Scene
         menu.canvasInfo = Canvas("Canvas_Info", ui);
         Button("Button_Back", menu.canvasInfo, menu.menu);
 
-        var voice = new AudioClip { name = "Voice" };
         foreach (string perso in Field("persoList"))
         {
+            var voice = new AudioClip { name = perso + " voice" };
             Engine.Register("EntirePerso/" + perso, new Texture2D { name = "EntirePerso/" + perso });
             Engine.Register("Perso/" + perso + "_Free", Player(voice));
             Engine.Register("Perso/" + perso + "_Jump", Player(voice));
@@ -162,11 +162,17 @@ public static class Scene
 
     private static Collision2D Collision(GameObject other, GameObject self) => new Collision2D {
         collider = other.GetComponent<Collider2D>(),
-        rigidbody = other.GetComponent<Rigidbody2D>(),
-        relativeVelocity = Velocity(other) - Velocity(self),
+        rigidbody = Body(other),
+        relativeVelocity = (Body(other)?.velocity ?? Vector2.zero) - (Body(self)?.velocity ?? Vector2.zero),
     };
 
-    private static Vector2 Velocity(GameObject g) => g.GetComponent<Rigidbody2D>()?.velocity ?? Vector2.zero;
+    /// <summary>The body a collider moves with: its own, else the nearest one above it.</summary>
+    private static Rigidbody2D Body(GameObject g)
+    {
+        for (Transform t = g.transform; t != null; t = t.parent)
+            if (t.GetComponent<Rigidbody2D>() is Rigidbody2D body) return body;
+        return null;
+    }
 
     private static string[] Field(string name) => (string[])typeof(Menu).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
@@ -218,6 +224,7 @@ public static class Scene
     {
         GameObject leg = Make(name, root);
         leg.AddComponent<Collider2D>();
+        leg.AddComponent<SpriteRenderer>();
         JambeFootballeur jambe = leg.AddComponent<JambeFootballeur>();
         GameObject zone = Make("ShootZone", leg);
         zone.AddComponent<Collider2D>();

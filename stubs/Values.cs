@@ -40,6 +40,8 @@ namespace UnityEngine
     {
         internal float angle;
 
+        public Vector3 eulerAngles => new Vector3(0, 0, angle);
+
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { angle = z };
     }
 
