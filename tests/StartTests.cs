@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -9,11 +10,15 @@ using Xunit;
 /// <summary>Loads the scene on a fresh settings folder and fresh static state, as a new start would.</summary>
 public abstract class GameTest
 {
+    /// <summary>Menu's settings as a new process has them, taken before any test changes them.</summary>
+    private static readonly (FieldInfo, object)[] defaults =
+        typeof(Menu).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
+
     protected readonly string dataPath = Directory.CreateTempSubdirectory("football").FullName;
 
     protected void Start()
     {
-        typeof(Menu).TypeInitializer.Invoke(null, null);
+        foreach ((FieldInfo field, object value) in defaults) field.SetValue(null, value);
         GoalDetection.reinitGoals();
         Scene.Load();
         Application.persistentDataPath = dataPath;
