@@ -111,14 +111,14 @@ public class Footballeur : MonoBehaviour
         if (!System.Double.IsNaN(anglePerso))
         {
             // Converts the angle to body degrees, where 0 means facing up, then takes the
-            // difference from the current rotation. The checks that follow wrap it into -180..180
+            // difference from the current rotation. The loops that follow wrap it into -180..180
             // so the body turns the short way.
             float orientationToReach = (anglePerso - DEMI_PI) * COEFF_CONVERSION_DEGRE - (rigidbody2d.rotation % 360);
-            if (orientationToReach > 180)
+            while (orientationToReach > 180)
             {
                 orientationToReach -= 360;
             }
-            else if (orientationToReach < -180)
+            while (orientationToReach < -180)
             {
                 orientationToReach += 360;
             }
@@ -205,11 +205,11 @@ public class Footballeur : MonoBehaviour
                 if (!System.Double.IsNaN(anglePerso))
                 {
                     float orientationToReach = (anglePerso - DEMI_PI) * COEFF_CONVERSION_DEGRE - (rigidbody2d.rotation % 360);
-                    if (orientationToReach > 180)
+                    while (orientationToReach > 180)
                     {
                         orientationToReach -= 360;
                     }
-                    else if (orientationToReach < -180)
+                    while (orientationToReach < -180)
                     {
                         orientationToReach += 360;
                     }
@@ -260,11 +260,11 @@ public class Footballeur : MonoBehaviour
         if (!System.Double.IsNaN(anglePerso))
         {
             float orientationToReach = (anglePerso - DEMI_PI) * COEFF_CONVERSION_DEGRE - (rigidbody2d.rotation % 360);
-            if (orientationToReach > 180)
+            while (orientationToReach > 180)
             {
                 orientationToReach -= 360;
             }
-            else if (orientationToReach < -180)
+            while (orientationToReach < -180)
             {
                 orientationToReach += 360;
             }

@@ -441,7 +441,7 @@ public class Menu : MonoBehaviour
         {
             // Format is one line of eight values separated by ';' in the order written by
             // saveSettings.
-            StreamReader reader = new StreamReader(File.Open(Application.persistentDataPath + "/settings.txt", FileMode.Open));
+            using StreamReader reader = new StreamReader(File.Open(Application.persistentDataPath + "/settings.txt", FileMode.Open));
             string[] settings = reader.ReadLine().Split(';');
             reader.Dispose();
             // Any missing file or bad field ends up in the empty catch; fields already assigned
