@@ -60,7 +60,7 @@ public class Footballeur : MonoBehaviour
         }
         switch (Menu.gameplay)
         {
-            case (0):
+            case Menu.GAMEPLAY_JUMP:
                 if (isIA)
                 {
                     UpdateJumpModeIA();
@@ -70,7 +70,7 @@ public class Footballeur : MonoBehaviour
                     UpdateJumpMode();
                 }
                 break;
-            case (1):
+            case Menu.GAMEPLAY_FREE:
                 UpdateFreeMode();
                 break;
         }
@@ -323,7 +323,7 @@ public class Footballeur : MonoBehaviour
         {
             perso = Menu.perso;
         }
-        GameObject prefab = Instantiate(Resources.Load("Perso/" + perso + "_" + (Menu.gameplay == 1 ? "Free" : "Jump"))) as GameObject;
+        GameObject prefab = Instantiate(Resources.Load("Perso/" + perso + "_" + (Menu.gameplay == Menu.GAMEPLAY_FREE ? "Free" : "Jump"))) as GameObject;
         Footballeur script = prefab.GetComponent<Footballeur>();
         script.numJoystick = numJoystick;
         return script;
@@ -347,7 +347,7 @@ public class Footballeur : MonoBehaviour
         // picked in the menu.
         netOfPlayer = GameObject.Find("Decors").transform.GetChild(Menu.decorIndex).Find("But").Find(playerSide).Find("BackGoal").gameObject;
         transform.position = (numJoystick == "2") ? INIT_POSITION_J2 : INIT_POSITION_J1;
-        if (Menu.gameplay==0)
+        if (Menu.gameplay == Menu.GAMEPLAY_JUMP)
         {
             transform.Find("GroundGravityFall").GetComponent<Rigidbody2D>().gravityScale = Menu.rotationSpeed.gravityScale;
         }
@@ -388,7 +388,7 @@ public class Footballeur : MonoBehaviour
         {
             perso = Menu.perso;
         }
-        GameObject prefab = Instantiate(Resources.Load("Perso/" + perso + "_" + (Menu.gameplay == 1 ? "Free" : "Jump"))) as GameObject;
+        GameObject prefab = Instantiate(Resources.Load("Perso/" + perso + "_" + (Menu.gameplay == Menu.GAMEPLAY_FREE ? "Free" : "Jump"))) as GameObject;
         if (numJoystick == "2")
         {
             prefab.transform.localScale = new Vector3(-0.32f, 0.32f, 1);
@@ -410,7 +410,7 @@ public class Footballeur : MonoBehaviour
         script.playerSide = (numJoystick == "2") ? "Right" : "Left";
 
         script.netOfPlayer = GameObject.Find("But").transform.Find(script.playerSide).Find("BackGoal").gameObject;
-        if (Menu.gameplay == 0)
+        if (Menu.gameplay == Menu.GAMEPLAY_JUMP)
         {
             prefab.transform.Find("GroundGravityFall").GetComponent<Rigidbody2D>().gravityScale = Menu.rotationSpeed.gravityScale;
         }

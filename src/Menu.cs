@@ -346,9 +346,9 @@ public class Menu : MonoBehaviour
     {
         gameplay--;
         // Two modes only, so stepping left from 0 wraps to 1.
-        if (gameplay < 0)
+        if (gameplay < Menu.GAMEPLAY_JUMP)
         {
-            gameplay = 1;
+            gameplay = Menu.GAMEPLAY_FREE;
         }
 
         // Players are repositioned before gravity changes to the new mode.
@@ -370,9 +370,9 @@ public class Menu : MonoBehaviour
     public void GameplayGoRight()
     {
         gameplay++;
-        if (gameplay > 1)
+        if (gameplay > Menu.GAMEPLAY_FREE)
         {
-            gameplay = 0;
+            gameplay = Menu.GAMEPLAY_JUMP;
         }
 
         GameObject.Find("Footballeur").GetComponent<Footballeur>().replaceFootballeur();
