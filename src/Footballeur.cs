@@ -16,8 +16,8 @@ public class Footballeur : MonoBehaviour
     /// Magnitude of every jump impulse. The direction comes from anglePerso.
     /// </summary>
     static float vitesseSautInitiale = 11.5f;
-    static float DEMI_PI = 1.5707963267948966192313216916398f;
-    static float COEFF_CONVERSION_DEGRE = 180 / 3.1415926535897931f;
+    static float DEMI_PI = (float)(System.Math.PI / 2);
+    static float COEFF_CONVERSION_DEGRE = 180 / (float)System.Math.PI;
     private bool canJump;
     private float anglePerso;
     private bool isIA;
