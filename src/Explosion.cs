@@ -39,7 +39,7 @@ public class Explosion : MonoBehaviour
         System.Random r = new System.Random();
         // Pitch lands in 0.75 to 1.25 and volume in 0.3 to 0.5, scaled by the sound setting, so
         // repeated explosions sound different.
-        source.pitch = (float)r.NextDouble() * 0.5f + 0.75f; ;
+        source.pitch = (float)r.NextDouble() * 0.5f + 0.75f;
         source.PlayOneShot(explosionSound, Menu.soundOn * ((float)r.NextDouble() * 0.2f + 0.3f));
         AffectedObjects.Clear();
         // The players are looked up by name on every goal, because they are destroyed and
@@ -81,13 +81,12 @@ public class Explosion : MonoBehaviour
         new WaitForSeconds(0.1f);
         // Volume grows with ball speed and reaches full volume at 20 units per second. For example
         // speed 10 gives 0.5.
-        double calc = System.Math.Sqrt(System.Math.Pow((double)(GetComponent<Rigidbody2D>().velocity.x), 2) + System.Math.Pow((double)(GetComponent<Rigidbody2D>().velocity.y), 2)) / 20;
+        double calc = System.Math.Sqrt(System.Math.Pow(GetComponent<Rigidbody2D>().velocity.x, 2) + System.Math.Pow(GetComponent<Rigidbody2D>().velocity.y, 2)) / 20;
         if(calc > 1)
         {
             calc = 1;
         }
-        System.Random r = new System.Random();
-        source.pitch = (float)r.NextDouble() * 0.3f + 0.85f;
+        source.pitch = (float)new System.Random().NextDouble() * 0.3f + 0.85f;
         source.PlayOneShot(contactSound, Menu.soundOn * (float) calc);
         
     }

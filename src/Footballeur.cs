@@ -165,12 +165,11 @@ public class Footballeur : MonoBehaviour
             return;
         }
         // The voice only plays for hits from a ball moving faster than 20 units per second.
-        if (System.Math.Sqrt(System.Math.Pow((double)(collision.gameObject.GetComponent<Rigidbody2D>().velocity.x), 2) + System.Math.Pow((double)(collision.gameObject.GetComponent<Rigidbody2D>().velocity.y), 2)) / (20) > 1 && c.name == "Ballon")
+        if (System.Math.Sqrt(System.Math.Pow(collision.gameObject.GetComponent<Rigidbody2D>().velocity.x, 2) + System.Math.Pow(collision.gameObject.GetComponent<Rigidbody2D>().velocity.y, 2)) / 20 > 1 && c.name == "Ballon")
         {
             float volumeDiff = 0.2f;
-            System.Random random = new System.Random();
             // Volume is 0.8 plus or minus 0.2, scaled by the sound setting.
-            source.PlayOneShot(voiceSound, Menu.soundOn * (0.8f + ((float)random.NextDouble()*2*volumeDiff-volumeDiff)));
+            source.PlayOneShot(voiceSound, Menu.soundOn * (0.8f + ((float)new System.Random().NextDouble()*2*volumeDiff-volumeDiff)));
         }
     }
     private void UpdateJumpMode()

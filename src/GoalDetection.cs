@@ -59,7 +59,7 @@ public class GoalDetection : MonoBehaviour
         speedDisplay.SetActive(true);
         // Converts units per second to km/h, taking one unit as 0.588 m. For example 50 units per
         // second gives 105 km/h.
-        speedDisplay.transform.Find("Content").GetComponent<TextMesh>().text = (int)(speed * (0.588f) * 3600 / 1000) + " km/h";
+        speedDisplay.transform.Find("Content").GetComponent<TextMesh>().text = (int)(speed * 0.588f * 3600 / 1000) + " km/h";
         Invoke("clignoterVitesse", 0);
         ball.GetComponent<Explosion>().Explode();
         if (numBut == 1)
@@ -100,12 +100,9 @@ public class GoalDetection : MonoBehaviour
 
     void positionToInit()
     {
-        GameObject ball = GameObject.Find("Ballon");
-        ball.GetComponent<Explosion>().positionToInit();
-        GameObject perso1 = GameObject.Find("Footballeur");
-        perso1.GetComponent<Footballeur>().reinitFootballeur();
-        GameObject perso2 = GameObject.Find("Footballeur2");
-        perso2.GetComponent<Footballeur>().reinitFootballeur();
+        GameObject.Find("Ballon").GetComponent<Explosion>().positionToInit();
+        GameObject.Find("Footballeur").GetComponent<Footballeur>().reinitFootballeur();
+        GameObject.Find("Footballeur2").GetComponent<Footballeur>().reinitFootballeur();
     }
 
     void endGameP1()

@@ -40,10 +40,9 @@ public class JambeFootballeur : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        GameObject obj = collision.collider.gameObject;
-        if (obj.name == "Ballon")
+        if (collision.collider.gameObject.name == "Ballon")
         {
-            float speed = (float)System.Math.Sqrt(System.Math.Pow((double)(collision.relativeVelocity.x), 2) + System.Math.Pow((double)(collision.relativeVelocity.y), 2));
+            float speed = (float)System.Math.Sqrt(System.Math.Pow(collision.relativeVelocity.x, 2) + System.Math.Pow(collision.relativeVelocity.y, 2));
             Vector2 dir = (collision.transform.position - transform.position).normalized;
             // The push points from the leg toward the ball and grows with impact speed times 30.
             collision.rigidbody.AddForce(dir * amplification * speed);

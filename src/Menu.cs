@@ -306,8 +306,7 @@ public class Menu : MonoBehaviour
     {
         // Instantiate copies the loaded texture; if the path is missing, Resources.Load returns
         // null and Instantiate throws.
-        Texture2D newTexture = Instantiate(Resources.Load("EntirePerso/" + perso)) as Texture2D;
-        perso1Image.GetComponent<RawImage>().texture = newTexture;
+        perso1Image.GetComponent<RawImage>().texture = Instantiate(Resources.Load("EntirePerso/" + perso)) as Texture2D;
     }
 
     public void previousPerso2()
@@ -336,8 +335,7 @@ public class Menu : MonoBehaviour
 
     private void updateCustomizePerso2()
     {
-        Texture2D newTexture = Instantiate(Resources.Load("EntirePerso/" + perso2)) as Texture2D;
-        perso2Image.GetComponent<RawImage>().texture = newTexture;
+        perso2Image.GetComponent<RawImage>().texture = Instantiate(Resources.Load("EntirePerso/" + perso2)) as Texture2D;
     }
 
     // SETTINGS
@@ -571,7 +569,7 @@ public class Menu : MonoBehaviour
         }
         GetComponent<AudioSource>().Play();
         // Volume is 1 or 0, so muting leaves the music playing silently.
-        GetComponent<AudioSource>().volume = (float)musicOn;
+        GetComponent<AudioSource>().volume = musicOn;
     }
 
     // CLASS
