@@ -11,9 +11,9 @@ public class GraphismAutoUpdate : MonoBehaviour
     private int frames = 0;
     private float fps;
     private int TEST_RANGE = 200;
-    private int LOW_FPS;
-    private int MEDIUM_FPS;
-    private int HIGH_FPS;
+    private int lowFpsSamples;
+    private int mediumFpsSamples;
+    private int highFpsSamples;
     public void Start()
     {
         lastInterval = Time.realtimeSinceStartup;
@@ -45,24 +45,24 @@ public class GraphismAutoUpdate : MonoBehaviour
     {
         if (fps < 45)
         {
-            LOW_FPS++;
+            lowFpsSamples++;
         }
         else if (fps > 75)
         {
-            HIGH_FPS++;
+            highFpsSamples++;
         }
         else
         {
-            MEDIUM_FPS++;
+            mediumFpsSamples++;
         }
-        if (HIGH_FPS > TEST_RANGE)
+        if (highFpsSamples > TEST_RANGE)
         {
             if (QualitySettings.GetQualityLevel() < 5)
             {
                 QualitySettings.IncreaseLevel();
             }
         }
-        else if (LOW_FPS > TEST_RANGE)
+        else if (lowFpsSamples > TEST_RANGE)
         {
             if (QualitySettings.GetQualityLevel() > 0)
             {
@@ -71,9 +71,9 @@ public class GraphismAutoUpdate : MonoBehaviour
         }
         // The counters reset once any one exceeds the limit, so each decision is based on a fresh
         // batch of samples.
-        if (LOW_FPS > TEST_RANGE || MEDIUM_FPS > TEST_RANGE || HIGH_FPS > TEST_RANGE)
+        if (lowFpsSamples > TEST_RANGE || mediumFpsSamples > TEST_RANGE || highFpsSamples > TEST_RANGE)
         {
-            LOW_FPS = HIGH_FPS = MEDIUM_FPS = 0;
+            lowFpsSamples = highFpsSamples = mediumFpsSamples = 0;
         }
     }
 }
